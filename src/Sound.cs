@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.Audio;
+
+/// <summary>
+/// Inspector entry read by AudioManager. source is created at runtime, and isPlaying marks sources
+/// that Mute paused.
+/// </summary>
+[System.Serializable]
+public class Sound
+{
+    public string name;
+
+    public bool isPlaying;
+
+    public AudioClip clip;
+    
+    [Range(0f, 1f)]
+    public float volume = .75f;
+
+    [Range(0f, 1f)]
+    public float volumeVariance = .1f;
+
+    [Range(.1f, 3f)]
+    public float pitch = 1;
+
+    [Range(0f, 1f)]
+    public float pitchVariance = .1f;
+
+    public bool loop;
+
+    public AudioMixerGroup mixerGroup;
+
+    [HideInInspector]
+    public AudioSource source;
+}
