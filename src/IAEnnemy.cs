@@ -143,8 +143,8 @@ public class IAEnnemy : MonoBehaviour
 
             if (isMoving){
                 // x_dir and y_dir were scaled by deltaTime when Move ran. The same step is reused
-                // for moveFrameCount+1 frames.
-                transform.Translate(x_dir, y_dir, 0);
+                // for moveFrameCount+1 frames, in world space like the pulls it comes from.
+                transform.position += new Vector3(x_dir, y_dir, 0);
 
                 moveFrameCounter++;
                 if (moveFrameCounter > moveFrameCount) {
