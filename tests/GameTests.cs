@@ -152,15 +152,16 @@ public class GameTests
         Assert.Equal(speed * character.dashBoost, character.speed);
         Engine.Frame();
         Assert.Equal(speed, character.speed);
+        Frames(55);
         Hold(KeyCode.LeftShift, 1);
         Assert.Equal(speed, character.speed);
-        Frames(60);
+        Frames(4);
         Hold(KeyCode.LeftShift, 1);
         Assert.Equal(speed * character.dashBoost, character.speed);
     }
 
     [Fact]
-    public void EnnemiesComeAt5SecondsFaceTheNearerCharacterDieToABulletAndBringTheBoss()
+    public void EnnemiesComeAt5SecondsFaceTheNearerCharacterWanderDieToABulletAndBringTheBoss()
     {
         Program.Button("Play");
         Frames(148);
@@ -170,6 +171,9 @@ public class GameTests
         Assert.Equal(2, ennemies.Length);
         Assert.Equal(0, ennemies[0].transform.rotation.eulerAngles.z, 1);
         Assert.Equal(180, ennemies[1].transform.rotation.eulerAngles.z, 1);
+        Frames(45);
+        Assert.True(ennemies[0].transform.position.y > -13.8f, "the lower one wanders up, toward the centre");
+        Assert.True(ennemies[1].transform.position.y < 13.8f, "the upper one wanders down, toward the centre");
         Fire(ennemies[1].transform.position);
         Frames(60);
         Assert.InRange(Controller.earnedMoney, 10, 11);
@@ -177,7 +181,7 @@ public class GameTests
         Assert.Single(All("BloodPool(Clone)"));
         Assert.Single(All("Heal(Clone)"));
         Fire(ennemies[0].transform.position);
-        Frames(290);
+        Frames(245);
         var third = All("Ennemy(Clone)").First(e => e.GetComponent<IAEnnemy>().canPlay);
         Assert.Empty(All("Boss(Clone)"));
         Fire(third.transform.position);
