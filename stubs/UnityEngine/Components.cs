@@ -40,7 +40,7 @@ namespace UnityEngine
         public GameObject gameObject;
     }
 
-    public enum RigidbodyConstraints2D { None, FreezeRotation, FreezeAll }
+    public enum RigidbodyConstraints2D { FreezeRotation, FreezeAll }
 
     public class Rigidbody2D : Component
     {

@@ -109,7 +109,6 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
     }
 
