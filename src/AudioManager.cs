@@ -19,6 +19,7 @@ public class AudioManager : MonoBehaviour
     void Awake() {
         if(instance != null) {
             Destroy(gameObject);
+            return;
         } else {
             instance = this;
 
