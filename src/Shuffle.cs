@@ -44,6 +44,6 @@ public static class Helper
 {
     public static System.Collections.IComparer SortSpawnChanceAscending()
     {
-        return (System.Collections.IComparer)new RandomObjectComparerBySpawnChance();
+        return new RandomObjectComparerBySpawnChance();
     }
 }
