@@ -206,12 +206,12 @@ public class IAEnnemy : MonoBehaviour
         GameObject currentCharacter = GameObject.Find("GameController").GetComponent<GameController>().CurrentPlayer();
         Vector3 mapCenter = new Vector3(0, 0, 0);
         angle = Random.Range(0, 2f * Mathf.PI);
-        Vector3 currectPull = (currentCharacter.transform.position - transform.position);
+        Vector3 currentPull = (currentCharacter.transform.position - transform.position);
         Vector3 mapPull = (mapCenter - transform.position);
 
         // The direction mixes a random share of the pull toward the current player and the pull
         // toward the origin. It is normalised, so speed alone sets the step length.
-        var sum = Vector3.Normalize(randomInVector(currectPull) + randomInVector(mapPull));
+        var sum = Vector3.Normalize(randomInVector(currentPull) + randomInVector(mapPull));
 
         x_dir = Time.deltaTime * sum.x * speed;
         y_dir = Time.deltaTime * sum.y * speed;
