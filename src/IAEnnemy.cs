@@ -252,7 +252,7 @@ public class IAEnnemy : MonoBehaviour
 
     private float AngleBetweenTwoPoints(Vector3 a, Vector3 b) {
         // The result is in degrees, from -180 to 180.
-        return Mathf.Atan2(a.y - b.y, a.x - b.x) * 180 / Mathf.PI;
+        return Mathf.Atan2(a.y - b.y, a.x - b.x) * Mathf.Rad2Deg;
     }
 
     void GetNearest() {
